@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// This builds the boss UI (HP bar, icon and name) at runtime under the given canvas, and shows it
-/// only while the player is inside one of the boss's Player detection ranges.
+/// only while the player is inside one of the boss's circle detection ranges.
 /// </summary>
 public class BossHpBar : MonoBehaviour
 {
@@ -170,11 +170,11 @@ public class BossHpBar : MonoBehaviour
 
         bool playerInRange = false;
 
-        // Only ranges of type Player count, and the first one that contains the player is enough
-        // to show the UI.
+        // Only circle ranges count (the ones BossDetect watches), and the first one that contains
+        // the player is enough to show the UI.
         foreach (var range in monsterArea.detectionRanges)
         {
-            if (range.detect == MonsterArea.DetectionType.Player)
+            if (range.detect == MonsterArea.DetectionRange.detectType.Cirle)
             {
                 Vector2 center = range.GetCenter(transform.position);
                 float radius = range.radius;

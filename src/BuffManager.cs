@@ -280,21 +280,21 @@ public class BuffManager : MonoBehaviour
                         //출혈이 최대체력 % 피해이므로 피해 면역을 무시히고 먼저 한 번 맞춰줌
                         if (Name == "Bleed")
                         {
-                            // The first Bleed tick skips granting immunity, and later ticks grant
+                            // The first Bleed tick plays the Hurt animation, and later ticks skip
                             // it as the other debuffs do.
                             if (!hurtOnceTriggered)
                             {
-                                pp.ApplyDamage(damageValue, triggerImmunity: false);
+                                pp.ApplyDamage(damageValue, HurtAnim: false);
                                 hurtOnceTriggered = true;
                             }
                             else
                             {
-                                pp.ApplyDamage(damageValue, triggerImmunity: true);
+                                pp.ApplyDamage(damageValue, HurtAnim: true);
                             }
                         }
                         else
                         {
-                            pp.ApplyDamage(damageValue, triggerImmunity: true);
+                            pp.ApplyDamage(damageValue, HurtAnim: true);
                         }
                     }
                     else

@@ -60,3 +60,19 @@ public class DialogueNode
     [Tooltip("이 대사가 출력된 직후 실행될 이벤트 목록입니다.")]
     public List<DialogueEvent> eventsOnDisplay = new List<DialogueEvent>();
 }
+
+[System.Serializable]
+public class Dialogue
+{
+    [Tooltip("대화가 시작될 노드의 ID")]
+    public int startNodeId;
+    public List<DialogueNode> nodes = new List<DialogueNode>();
+}
+
+public enum DialogueEventType
+{
+    ProposeQuest, // 퀘스트 제안 (수락/거절 창)
+    AcceptQuest,  // 퀘스트 바로 수락
+    TakeItem,     // 아이템 회수
+    GiveItem      // 아이템 지급
+}

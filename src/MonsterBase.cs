@@ -302,15 +302,15 @@ public abstract partial class MonsterBase : MonoBehaviour
     /// </summary>
     public float GetDistanceTo(Vector2 origin, Vector2 target)
     {
-        // detect is never assigned in the code shown, so it holds the enum's default value.
-        if (detect == MonsterArea.DetectionRange.detectType.Circle)
+        // detect is never assigned, so it holds the default (Cirle); the shape is detectArea's.
+        if (detect == MonsterArea.DetectionRange.detectType.Cirle)
         {
-            Vector2 center = GetCenter(origin);
+            Vector2 center = detectArea.GetCenter(origin);
             return Vector2.Distance(center, target);
         }
-        else // Square
+        else // Box
         {
-            return Contains(origin, target) ? 0f : float.MaxValue;
+            return detectArea.Contains(origin, target) ? 0f : float.MaxValue;
         }
     }
 
