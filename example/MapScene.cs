@@ -65,7 +65,8 @@ static class MapScene
         Hit<NightBorneAttack>(night);
 
         // The boss: a GolAI named "Boss" (no respawn), its UI on the canvas, tagged children for
-        // BossDetect ("Tag", Boss) and for the portal ("TutorialClear").
+        // BossDetect ("Tag", Boss) and for the portal ("TutorialClear"). BossDetect watches the
+        // arena around the boss's place from its own object, so it goes on once the boss is gone.
         GolAI boss = Monster<GolAI>("Boss", 132, Stat("Boss", 3, 40, 16), 8, 2f, 0, 5);
         Hit<Gol_Boos_Attackx>(boss, x: 1.2f).damage = 20;
         Obj("Tag", 0, 0, boss.transform).tag = "Boss";
@@ -73,7 +74,9 @@ static class MapScene
         BossHpBar bossBar = boss.gameObject.AddComponent<BossHpBar>();
         bossBar.prfHpBar = Bar("BossHpBar");
         bossBar.bossDisplayName = "Golem King";
-        boss.gameObject.AddComponent<BossDetect>();
+        GameObject arena = Obj("BossArena", 132, 0);
+        arena.AddComponent<MonsterArea>().detectionRanges = new List<MonsterArea.DetectionRange> { Range("BossArena", 10) };
+        arena.AddComponent<BossDetect>();
 
         // The portal shows once the boss is gone and leads to the next map.
         GameObject gate = Obj("PortalGate", 142, 0);
@@ -129,9 +132,12 @@ static class MapScene
         swim.AddComponent<Rigidbody2D>();
         swim.AddComponent<SwimGravity>();
 
+        // A slide-dust effect: its animation's last event removes it.
+        Obj("SlideDust", -40, 0).AddComponent<DestroyEvent_HeroKnight>();
+
         GameObject button = Obj("SceneButton", 0, 0);
         SeneControll scene = button.AddComponent<SeneControll>();
-        scene.sceneName = "SampleScene";
+        scene.sceneName = "title-screen";
         button.AddComponent<Button>().onClick.AddListener(scene.ChangeScene);
 
         // Links into the Player scene, once both scenes are loaded and awake (on a retry, R, the

@@ -45,7 +45,9 @@ static class PlayerScene
         hero.AddComponent<AudioSource>();
         Rigidbody2D body = hero.AddComponent<Rigidbody2D>();
         body.freezeRotation = true;
-        hero.AddComponent<Animator>();
+        // Its "Roll" state raises "Rolling" while it plays.
+        UnityHost.AddStateBehaviour(hero.AddComponent<Animator>(), "Roll", new AnimatorParameterSetter
+            { parameterName = "Rolling", parameterType = AnimatorParameterSetter.ParameterType.Bool, boolValue = true, resetOnExit = true });
         BoxCollider2D box = hero.AddComponent<BoxCollider2D>();
         box.size = new Vector2(0.6f, 1.3f);
         box.offset = new Vector2(0, 0.65f);
@@ -99,7 +101,11 @@ static class PlayerScene
     static void Ui(Transform canvas, HeroKnight hk)
     {
         BuffIcon buffIcon = Obj("BuffIcons", canvas).AddComponent<BuffIcon>();
-        buffIcon.miniPoison = buffIcon.Poison = buffIcon.Burn = buffIcon.Bleed = new Texture2D(16, 16);
+        // One texture per debuff, so that an icon tells which debuff it shows.
+        buffIcon.miniPoison = new Texture2D(16, 16);
+        buffIcon.Poison = new Texture2D(16, 16);
+        buffIcon.Burn = new Texture2D(16, 16);
+        buffIcon.Bleed = new Texture2D(16, 16);
         for (int i = 1; i <= 9; i++) Img("icon" + i, buffIcon.transform);
 
         RuneUI runeUI = Obj("RuneUI", canvas).AddComponent<RuneUI>();

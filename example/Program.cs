@@ -78,7 +78,8 @@ public static class Runner
                     Drag(Get(w[1]), w[2]);
                     break;
                 case "play":
-                    Comp<Animator>(w[1]).Play(w[2]);
+                    if (w.Length < 3) throw new Unreadable("no state");
+                    Comp<Animator>(w[1]).Play(string.Join(" ", w.Skip(2)));
                     break;
                 case "event":
                     GameObject target = Get(w[1]);
@@ -107,14 +108,16 @@ public static class Runner
     static void Frame()
     {
         UnityHost.Frame();
-        frames++;
-        if (!RealTime) return;
+        // Paced from the frame where real time was turned on (tests switch it on and off).
+        if (!RealTime) { frames = 0; clock.Reset(); return; }
         if (!clock.IsRunning) clock.Start();
-        long ahead = frames * 1000 / 60 - clock.ElapsedMilliseconds;
+        long ahead = ++frames * 1000 / 60 - clock.ElapsedMilliseconds;
         if (ahead > 0) Thread.Sleep((int)ahead);
     }
 
-    // An object by name or path; "name[i]" picks the i-th child of that name (e.g. Content/Row(Clone)[2]/Buy).
+    // An object by name or path; "name[i]" picks the i-th child of that name (e.g. Content/Row(Clone)[2]/Buy),
+    // or first in the path the i-th active root object of that name in creation order (e.g. FieldItem(Clone)[50]:
+    // the first item dropped after the 50 that ItemDatabase scatters).
     static GameObject Get(string path)
     {
         if (!path.Contains('[')) return UnityHost.Find(path) ?? throw new Unreadable("no object " + path);
@@ -123,8 +126,9 @@ public static class Runner
         {
             int k = part.IndexOf('['), i = k < 0 ? 0 : int.Parse(part.Substring(k + 1).TrimEnd(']'), inv);
             string name = k < 0 ? part : part.Substring(0, k);
-            go = go == null ? (i == 0 ? UnityHost.Find(name) : null)
-                : go.transform.Cast<Transform>().Where(c => c.name == name).ElementAtOrDefault(i)?.gameObject;
+            go = go != null ? go.transform.Cast<Transform>().Where(c => c.name == name).ElementAtOrDefault(i)?.gameObject
+                : i == 0 ? UnityHost.Find(name)
+                : UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null && t.name == name).ElementAtOrDefault(i)?.gameObject;
             if (go == null) throw new Unreadable("no object " + path);
         }
         return go;

@@ -185,7 +185,7 @@ public class HeroKnight : MonoBehaviour
         statData.heroKnight = this;
         statData.isPlayer = true;
         // The editor positions are stored once as the right-facing offsets; TriggerAttackHitbox
-        // mirrors them from these values, so they must be read before any mirroring.
+        // puts each hitbox back at them; the hero's scale mirrors them to the facing.
         hitbox1DefaultPos = Player_attackHitbox.transform.localPosition;
         hitbox2DefaultPos = Player_attackHitbox2.transform.localPosition;
         hitbox3DefaultPos = Player_attackHitbox3.transform.localPosition;
@@ -569,9 +569,9 @@ public class HeroKnight : MonoBehaviour
         // 기본 위치 복사
         Vector3 newPos = defaultPos;
 
-        // 캐릭터가 오른쪽(1)을 보면 x는 +값 유지
-        // 캐릭터가 왼쪽(-1)을 보면 x를 -1을 곱해 반전시킴
-        newPos.x = defaultPos.x * m_facingDirection;
+        // Facing left, the hero's negative localScale.x already mirrors its children, so the
+        // right-facing offset is kept; negating it as well put the hitbox behind the hero.
+        newPos.x = defaultPos.x;
 
         // 계산된 위치를 실제 히트박스 로컬 위치에 적용
         targetHitbox.transform.localPosition = newPos;

@@ -127,6 +127,7 @@ public abstract partial class MonsterBase : MonoBehaviour
         if (hpManager != null)
         {
             hpManager.statData = statData;
+            hpManager.OnDeath += OnMonsterDie;
         }
         if (buffManager != null)
         {

@@ -66,6 +66,7 @@ public class Player3hp : MonoBehaviour
     private void Die()
     {
         Debug.Log("플레이어가 사망했습니다!");
+        OnDeath();
 
         // 퀘스트 처치 카운트
         if (!statData.isPlayer)

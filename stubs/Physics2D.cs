@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the plainest 2D physics (velocity, gravity, landing on boxes, raycasts).
+// Stand-in for the Unity engine: the plainest 2D physics (velocity, gravity, landing on boxes, friction, raycasts).
 using System;
 
 namespace UnityEngine
@@ -37,7 +37,13 @@ namespace UnityEngine
                     var (cmin, cmax) = c.Box();
                     if (cmax.y <= bottom + 1e-4f && cmax.y >= next && cmax.x >= min.x + dx && cmin.x <= max.x + dx && cmax.y > land) land = cmax.y;
                 }
-            if (land > float.NegativeInfinity) { velocity.y = 0; next = land; }
+            if (land > float.NegativeInfinity)
+            {
+                velocity.y = 0;
+                next = land;
+                // Resting on a box: friction (Unity's default 0.4) slows the slide after this frame's move.
+                velocity.x -= Math.Sign(velocity.x) * Math.Min(Math.Abs(velocity.x), 0.4f * 9.81f * gravityScale * dt);
+            }
             transform.position = new Vector3(pos.x + dx, pos.y + next - bottom, pos.z);
         }
     }
