@@ -189,7 +189,7 @@ public class PlayerTests : GameTest
     // --- rules ---
 
     [Fact]
-    public void StatData_LevelBonusOnceAndClamps()
+    public void L3_StatDataLevelBonusOnceAndClamps()
     {
         var s = new StatData { level = 3, health = 0 };
         s.InitStats();
@@ -209,7 +209,7 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
-    public void StatData_TryLevelUpPaysTheCostOfTheLevel()
+    public void L3_StatDataTryLevelUpPaysTheCostOfTheLevel()
     {
         // 10, x1.2 rounded up each level, x3 at every tenth: level 11 costs 174.
         var s = new StatData { level = 11, rune = "173" };
