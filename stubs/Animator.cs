@@ -50,8 +50,6 @@ namespace UnityEngine
         public void SetInteger(string name, int value) => Parameters[name] = value;
         public void SetFloat(string name, float value) => Parameters[name] = value;
         public bool GetBool(string name) => Parameters.TryGetValue(name, out var v) && v is true;
-        public int GetInteger(string name) => Parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
-        public float GetFloat(string name) => Parameters.TryGetValue(name, out var v) && v is float f ? f : 0;
 
         public void SetTrigger(string name)
         {

@@ -8,12 +8,11 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static int frameCount { get; internal set; }
         public static float timeScale { get; set; } = 1f;
     }
 
-    public enum KeyCode { None, Space, Escape, Alpha1, Alpha2, Alpha3, Alpha4, E, F, Q, R, T, U, Y, LeftShift, Mouse0, Mouse1 }
+    public enum KeyCode { Space, Escape, Alpha1, Alpha2, Alpha3, Alpha4, E, F, Q, R, T, U, Y, LeftShift, Mouse0, Mouse1 }
 
     // What is pressed in the current frame, set by UnityHost.Press.
     public static class Input

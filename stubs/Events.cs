@@ -22,7 +22,6 @@ namespace UnityEngine.Events
     {
         [NonSerialized] List<UnityAction<T0>> calls;
         public void AddListener(UnityAction<T0> call) => (calls ??= new()).Add(call);
-        public void RemoveAllListeners() => calls?.Clear();
         public void Invoke(T0 arg0) { if (calls != null) foreach (var c in calls.ToArray()) c(arg0); }
     }
 }

@@ -9,7 +9,7 @@ namespace UnityEngine
         public float volume = 1;
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = true;
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1) { }
+        public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 
     // An orthographic camera over a 1920 x 1080 screen.

@@ -3,10 +3,10 @@ using System;
 
 namespace UnityEngine
 {
-    public enum ForceMode2D { Force, Impulse }
+    public enum ForceMode2D { Impulse }
 
     [Flags]
-    public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezePosition = 3, FreezeRotation = 4, FreezeAll = 7 }
+    public enum RigidbodyConstraints2D { FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4 }
 
     public sealed class Rigidbody2D : Component
     {
@@ -18,7 +18,7 @@ namespace UnityEngine
             get => (constraints & RigidbodyConstraints2D.FreezeRotation) != 0;
             set => constraints = value ? constraints | RigidbodyConstraints2D.FreezeRotation : constraints & ~RigidbodyConstraints2D.FreezeRotation;
         }
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) => velocity += mode == ForceMode2D.Impulse ? force : force * Time.deltaTime;
+        public void AddForce(Vector2 force, ForceMode2D mode) => velocity += force;
 
         // One frame: gravity, velocity, then landing on the top of a non-trigger box the bottom passed.
         internal void Step(float dt)
@@ -63,21 +63,11 @@ namespace UnityEngine
         internal override Vector2 Half { get { var s = transform.lossyScale; return new Vector2(Math.Abs(s.x * size.x), Math.Abs(s.y * size.y)) / 2; } }
     }
 
-    public sealed class CircleCollider2D : Collider2D
-    {
-        public float radius = 0.5f;
-        internal float WorldRadius { get { var s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y)); } }
-        internal override Vector2 Half => new Vector2(WorldRadius, WorldRadius);
-    }
-
     // A touch reported by the host: collider is the other object's, otherCollider the receiver's own.
     public class Collision2D
     {
-        public Collision2D(Collider2D collider, Collider2D otherCollider) { this.collider = collider; this.otherCollider = otherCollider; }
+        public Collision2D(Collider2D collider, Collider2D otherCollider) { this.collider = collider; }
         public Collider2D collider { get; }
-        public Collider2D otherCollider { get; }
-        public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
     }
 
     public struct RaycastHit2D
@@ -97,13 +87,13 @@ namespace UnityEngine
         }
 
         // The nearest non-trigger collider the ray crosses (one it starts inside is hit at distance 0).
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = Mathf.Infinity)
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance)
         {
             var d = direction.normalized;
             var hit = new RaycastHit2D { distance = distance };
             foreach (var c in Colliders())
             {
-                float t = c is CircleCollider2D circle ? Circle(origin, d, c.Center, circle.WorldRadius) : Slab(origin, d, c.Box());
+                float t = Slab(origin, d, c.Box());
                 if (t >= 0 && t <= hit.distance && (hit.collider == null || t < hit.distance))
                     hit = new RaycastHit2D { collider = c, distance = t };
             }
@@ -126,15 +116,6 @@ namespace UnityEngine
             t0 = Math.Max(t0, a);
             t1 = Math.Min(t1, b);
             return t0 <= t1;
-        }
-
-        static float Circle(Vector2 o, Vector2 d, Vector2 c, float r)
-        {
-            var m = o - c;
-            float b = m.x * d.x + m.y * d.y, k = m.x * m.x + m.y * m.y - r * r;
-            if (k <= 0) return 0;
-            float disc = b * b - k;
-            return b > 0 || disc < 0 ? -1 : -b - MathF.Sqrt(disc);
         }
     }
 }

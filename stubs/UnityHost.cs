@@ -38,12 +38,12 @@ namespace UnityEngine
         }
 
         // One frame: time, pending Start, physics, Update, coroutines, posted continuations, end-of-frame destroys, scene unloads and loads.
-        public static void Frame(float deltaTime = 1f / 60f)
+        public static void Frame()
         {
             Install();
             var keys = next;
             next = new HashSet<string>();
-            World.Frame(deltaTime, keys);
+            World.Frame(1f / 60f, keys);
         }
 
         // By name or "a/b/c" path, active or inactive, in the loaded scenes (not assets); null if none.
@@ -72,7 +72,7 @@ namespace UnityEngine
             World.builders.Clear();
             World.resources.Clear();
             World.active = World.building = null;
-            Time.time = Time.deltaTime = Time.unscaledDeltaTime = 0;
+            Time.time = Time.deltaTime = 0;
             Time.frameCount = 0;
             Time.timeScale = 1;
             next.Clear();
@@ -80,10 +80,6 @@ namespace UnityEngine
             PlayerPrefs.values.Clear();
             SceneManagement.SceneManager.Clear();
             Random.rng = new System.Random(0);
-            ResetParts();
         }
-
-        // For the other partial parts of the host to clear their own state on Reset.
-        static partial void ResetParts();
     }
 }

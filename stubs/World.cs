@@ -122,11 +122,11 @@ namespace UnityEngine
             old.destroyed = true;
         }
 
-        internal static void Collect<T>(GameObject g, bool inactive, List<T> list)
+        internal static void Collect<T>(GameObject g, List<T> list)
         {
-            if (!inactive && !g.activeInHierarchy) return;
+            if (!g.activeInHierarchy) return;
             foreach (var c in g.comps) if (c is T t) list.Add(t);
-            foreach (var k in g.transform.kids) Collect(k.gameObject, inactive, list);
+            foreach (var k in g.transform.kids) Collect(k.gameObject, list);
         }
 
         // By name, or by a path "a/b/c" of names up from the object ("/a/b": from a root).
@@ -285,7 +285,6 @@ namespace UnityEngine
 
         internal static void Frame(float dt, HashSet<string> keys)
         {
-            Time.unscaledDeltaTime = dt;
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;
             Time.frameCount++;
