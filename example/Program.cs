@@ -28,7 +28,6 @@ public static class Runner
     public static bool RealTime;
     static readonly Stopwatch clock = new Stopwatch();
     static long frames;
-    static readonly string[] axes = { "Mouse0Up", "Mouse1Up", "Left", "Right", "Up", "Down" };
     static readonly CultureInfo inv = CultureInfo.InvariantCulture;
 
     // A line that names something missing or malformed.
@@ -87,9 +86,8 @@ public static class Runner
                     else target.SendMessage(w[2], Arg(w[3]));
                     break;
                 default:
-                    string bad = w.FirstOrDefault(k => !axes.Contains(k) && (char.IsDigit(k[0]) || !Enum.TryParse(k, out KeyCode _)));
-                    if (bad != null) throw new Unreadable("unknown key " + bad);
-                    UnityHost.Press(w);
+                    try { UnityHost.Press(w); }
+                    catch (ArgumentException e) { throw new Unreadable(e.Message); }
                     break;
             }
         }

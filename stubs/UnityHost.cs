@@ -25,16 +25,14 @@ namespace UnityEngine
             return new GameObject(name) { asset = true, sceneData = null };
         }
 
-        // Input of the next Frame only: KeyCode names, "Mouse1Up", and "Left", "Right", "Up", "Down" for the axes.
+        // Input of the next Frame only (none of it when a key is unknown): KeyCode names, "Mouse1Up", and "Left", "Right", "Up", "Down" for the axes.
         public static void Press(params string[] keys)
         {
             Install();
             foreach (var k in keys)
-            {
                 if (!Enum.IsDefined(typeof(KeyCode), k) && k != "Mouse0Up" && k != "Mouse1Up" && k != "Left" && k != "Right" && k != "Up" && k != "Down")
-                    throw new ArgumentException("Unknown key: " + k);
-                next.Add(k);
-            }
+                    throw new ArgumentException("unknown key " + k);
+            next.UnionWith(keys);
         }
 
         // One frame: time, pending Start, physics, Update, coroutines, posted continuations, end-of-frame destroys, scene unloads and loads.

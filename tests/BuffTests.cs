@@ -1,4 +1,3 @@
-using System.Globalization;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -9,7 +8,6 @@ public class BuffTests : GameTest
     static BuffManager Buffs => Get<BuffManager>("HeroKnight");
     static Image Icon(int i) => Get<Image>("Canvas/BuffIcons/icon" + i);
     static BuffIcon Icons => Get<BuffIcon>("Canvas/BuffIcons");
-    static void Wait(float s) => Play("wait " + s.ToString(CultureInfo.InvariantCulture));
 
     // A flat buff adds to the totals, Block (Mouse1) adds 300% of base defense for 0.4 s; both expire.
     [Fact]

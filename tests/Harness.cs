@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -23,4 +24,14 @@ public abstract class GameTest
     protected static T Get<T>(string path) => Find(path).GetComponent<T>();
     protected static HeroKnight Hero => Get<HeroKnight>("HeroKnight");
     protected static StatData Stats => Hero.statData;
+    protected static string Text(string path) => Get<TMPro.TMP_Text>(path).text;
+    protected static void Wait(float s) => Play("wait " + s.ToString(System.Globalization.CultureInfo.InvariantCulture));
+
+    // How many of an item the inventory holds; Give adds one of each id from the database.
+    protected static int Count(int id) => Inventory.instance.items.Where(i => i.item.id == id).Sum(i => i.count);
+
+    protected static void Give(params int[] ids)
+    {
+        foreach (int id in ids) Inventory.instance.AddItem(ItemDatabase.instance.itemDB.Find(i => i.id == id));
+    }
 }

@@ -5,14 +5,6 @@ using Xunit;
 public class ItemTests : GameTest
 {
     static Inventory Bag => Inventory.instance;
-    static int Count(int id) => Bag.items.Where(i => i.item.id == id).Sum(i => i.count);
-
-    static string Text(string path) => Get<TMPro.TMP_Text>(path).text;
-
-    static void Give(params int[] ids)
-    {
-        foreach (int id in ids) Bag.AddItem(ItemDatabase.instance.itemDB.Find(i => i.id == id));
-    }
 
     [Fact]
     public void I1_FieldItemsArePickedUpStackedByIdAndGo()

@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.Linq;
 using Cinemachine;
 using UnityEngine;
@@ -14,8 +13,6 @@ public class MonsterTests : GameTest
         Hero.transform.position = new Vector3(t.position.x + dx, 0, 0);
         return t;
     }
-
-    static void Wait(float s) => Play("wait " + s.ToString(CultureInfo.InvariantCulture));
 
     static bool Set(Animator a, string[] names) => names.Count(n => a.GetBool(n) | UnityHost.Triggered(a, n)) > 0;
 

@@ -3,7 +3,6 @@ using Xunit;
 
 public class ProgressionTests : GameTest
 {
-    static string Text(string path) => Get<TMPro.TMP_Text>(path).text;
     static bool Open => Find("LevelUpUI").activeSelf;
 
     [Fact]

@@ -6,11 +6,8 @@ public class QuestTests : GameTest
 {
     static QuestManager Quests => QuestManager.Instance;
     static QuestData Quest(int id) => Quests.RequestQuest(id);
-    static int Count(int id) => Inventory.instance.items.Where(i => i.item.id == id).Sum(i => i.count);
-    static string Text(string path) => Get<TMPro.TMP_Text>(path).text;
     static string Said => Text("DialogueText");
     static bool Chatting => Find("ChatPanel").activeSelf;
-    static void Give(int id) => Inventory.instance.AddItem(ItemDatabase.instance.itemDB.Find(i => i.id == id));
 
     [Fact]
     public void Q1_ConversationBranchesOnChoicesRunsTheirEventsAndCloses()
