@@ -1,9 +1,11 @@
 using System;
+using System.IO;
 using Stopwatch = System.Diagnostics.Stopwatch;
 using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Threading;
+using Cinemachine;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -12,13 +14,18 @@ using UnityEngine.UI;
 
 static class Program
 {
+    // PlayerPrefs outlive a run, as the engine keeps them.
+    static readonly string prefs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Knight", "PlayerPrefs.json");
+
     static void Main(string[] args)
     {
         Runner.RealTime = true;
+        UnityHost.LoadPrefs(prefs);
         Runner.Start(args.Length > 0 ? args[0] : "Scene-1");
         string line;
         while ((line = Console.ReadLine()) != null) Runner.Line(line);
         Console.WriteLine(Runner.Screen());
+        UnityHost.SavePrefs(prefs);
     }
 }
 
@@ -145,9 +152,15 @@ public static class Runner
     }
 
     // Both objects get the message with the other's collider; OnCollision when neither is a trigger.
+    // The engine reports no touch of an inactive object or a disabled collider.
     static void Touch(string kind, string pathA, string pathB)
     {
         Collider2D ca = Comp<Collider2D>(pathA), cb = Comp<Collider2D>(pathB);
+        foreach (var (c, path) in new[] { (ca, pathA), (cb, pathB) })
+        {
+            string why = !c.gameObject.activeInHierarchy ? " is inactive" : !c.enabled ? "'s collider is disabled" : null;
+            if (why != null) throw new Unreadable(path + why);
+        }
         string phase = kind == "enter" ? "Enter" : kind == "stay" ? "Stay" : "Exit";
         if (ca.isTrigger || cb.isTrigger)
         {
@@ -189,6 +202,14 @@ public static class Runner
             StatData st = hero.statData;
             s.Append(string.Create(inv, $"HeroKnight Lv {st.level}  HP {st.health:0.#}/{st.TotalMaxHp:0.#}  runes {st.rune}  at {Pos(hero.transform.position)}\n"));
         }
+        if (AudioManager.Instance != null)
+        {
+            AudioSource music = AudioManager.Instance.GetComponent<AudioSource>();
+            s.Append(string.Create(inv, $"Music: {(music.clip != null ? music.clip.name : "none")}, volume {music.volume:0.##}, {(music.isPlaying ? "playing" : "stopped")}\n"));
+        }
+        GameObject lens = UnityHost.Find("Player Camera");
+        if (lens != null)
+            s.Append(string.Create(inv, $"Player Camera: lens {lens.GetComponent<CinemachineVirtualCamera>().m_Lens.OrthographicSize:0.##}\n"));
         if (Inventory.instance != null)
             s.Append("Inventory: " + (Inventory.instance.items.Count == 0 ? "empty" : string.Join(", ", Inventory.instance.items.Select(i => $"{i.item.itemName} x{i.count}"))) + "\n");
         if (QuestManager.Instance != null)

@@ -36,8 +36,8 @@ public class AudioManager : MonoBehaviour
         // ✅ AudioSource 가져오기
         audioSource = GetComponent<AudioSource>();
 
-        // ✅ 기본 BGM 설정
-        audioSource.clip = defaultClip;
+        // ✅ 기본 BGM 설정: OnSceneLoaded runs before Start, so a scene's clip is kept
+        if (audioSource.clip == null) audioSource.clip = defaultClip;
 
 
         // ✅ 저장된 볼륨 값을 불러오기 (기본 볼륨 = 1f)
@@ -85,6 +85,8 @@ public class AudioManager : MonoBehaviour
                 return Resources.Load<AudioClip>("Wav/Pixel 11");
             case "Scene-2":
                 return Resources.Load<AudioClip>("Wav/Pixel 14");
+            case "Player":
+                return null; // only ever loaded beside a map, whose clip it keeps
             default:
                 return defaultClip;  // 기본 BGM 반환
         }

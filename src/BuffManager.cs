@@ -37,9 +37,9 @@ public class BuffManager : MonoBehaviour
     }
     public void AddDebuff(string name, float dpt, float interval, float dur, float atkDebuff = 0f, float defDebuff = 0f, float percent = 0f)
     {
-        // The icon is shown before the old entry is removed, so reapplying a debuff adds a second
-        // icon slot while keeping a single timed entry.
-        BuffIcon.Instance.DisplayIcon(name, interval);
+        // A reapplied debuff keeps the icon it already shows, as it keeps a single timed entry.
+        if (!activeBuffs.Exists(b => b.Name == name))
+            BuffIcon.Instance.DisplayIcon(name, interval);
 
         // A reapplied debuff replaces the existing one of the same name, which resets its duration
         // instead of stacking it.

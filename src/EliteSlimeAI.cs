@@ -59,16 +59,20 @@ public class EliteSlimeAI : MonsterBase, IEnemy
             // the 1.25 s normal cooldown has not elapsed.
             if (Time.time >= lastAttackTime + attackCooldown)
             {
+                // isAttacking holds MonsterAI back while the awaited attack runs; the cooldown
+                // is stamped when it ends.
+                isAttacking = true;
                 await NormalAttackToPlayer();
-                // The cooldown stamp is written after the await, so the next window starts when
-                // the attack ends, not when it begins.
                 lastAttackTime = Time.time;
+                isAttacking = false;
             }
             else if (Time.time >= lastSpecialAttackTime + specialAttackCooldown)
             {
                 specialAttack = true;
+                isAttacking = true;
                 await SpecialAttackToPlayer();
                 lastSpecialAttackTime = Time.time;
+                isAttacking = false;
             }
         }
         else

@@ -203,6 +203,7 @@ public class HeroKnight : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.T))
         {
             statData.LevelUp();
+            HpUpdate(statData.health, statData.TotalMaxHp);
         }
 
         // Flipping through the sign of localScale.x mirrors every child as well, including the
@@ -563,15 +564,11 @@ public class HeroKnight : MonoBehaviour
         if (targetHitbox == null) return;
 
         // -------------------------------------------------------
-        // [핵심] 바라보는 방향에 따른 위치 보정 (좌우 대칭)
+        // Back to the right-facing offset: facing left, the hero's localScale.x mirrors it
         // -------------------------------------------------------
 
         // 기본 위치 복사
         Vector3 newPos = defaultPos;
-
-        // Facing left, the hero's negative localScale.x already mirrors its children, so the
-        // right-facing offset is kept; negating it as well put the hitbox behind the hero.
-        newPos.x = defaultPos.x;
 
         // 계산된 위치를 실제 히트박스 로컬 위치에 적용
         targetHitbox.transform.localPosition = newPos;

@@ -303,7 +303,8 @@ public abstract partial class MonsterBase : MonoBehaviour
     /// </summary>
     public float GetDistanceTo(Vector2 origin, Vector2 target)
     {
-        // detect is never assigned, so it holds the default (Cirle); the shape is detectArea's.
+        // detect is never assigned, so it holds the default (Cirle): the distance is always from
+        // detectArea's center, whatever detectArea's own shape.
         if (detect == MonsterArea.DetectionRange.detectType.Cirle)
         {
             Vector2 center = detectArea.GetCenter(origin);

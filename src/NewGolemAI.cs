@@ -41,10 +41,12 @@ public class NewGolemAI : MonsterBase, IEnemy
             isAttack = true;
             if (Time.time >= lastAttackTime + attackCooldown)
             {
-               // Random.Range(1, 3) yields 1 or 2. There is no overlap guard, so calls can start
-               // again once the cooldown passes during an await.
+               // Random.Range(1, 3) yields 1 or 2. isAttacking holds MonsterAI back until the
+               // awaited attack ends, so one attack runs per cooldown.
+               isAttacking = true;
                await NormalAttackToPlayer(Random.Range(1, 3));
                 lastAttackTime = Time.time;
+                isAttacking = false;
             }
         }
     }

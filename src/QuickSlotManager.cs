@@ -12,20 +12,12 @@ public class QuickSlotManager : MonoBehaviour
 
     private void Awake()
     {
-        // Only the first manager survives and persists across scene loads; later copies destroy
-        // themselves.
-        if (Instance == null)
-        {
-            Instance = this;
-            // The item array is sized from the UI slots, so the two arrays always have matching
-            // indices.
-            quickSlotItems = new Item[quickSlotUIs.Length];
-            DontDestroyOnLoad(gameObject);
-        }
-        else
-        {
-            Destroy(gameObject);
-        }
+        // The manager lives in the Player scene with its slots and the inventory, so a reloaded
+        // scene's manager takes over from the unloaded one.
+        Instance = this;
+        // The item array is sized from the UI slots, so the two arrays always have matching
+        // indices.
+        quickSlotItems = new Item[quickSlotUIs.Length];
     }
 
     private void Start()

@@ -34,8 +34,10 @@ public class SkeletonAI : MonsterBase, IEnemy
             // its start.
             if (Time.time >= lastAttackTime + attackCooldown )
             {
+                isAttacking = true;
                 await NormalAttackToPlayer();
                 lastAttackTime = Time.time;
+                isAttacking = false;
             }
         }
         else

@@ -28,8 +28,10 @@ public class SlimeAI : MonsterBase, IEnemy
             animator.SetBool("Detect", false);
             if (Time.time >= lastAttackTime + attackCooldown )
             {
+                isAttacking = true;
                 await NormalAttackToPlayer();
                 lastAttackTime = Time.time;
+                isAttacking = false;
             }
         }
         else

@@ -1,6 +1,8 @@
-// Stand-in for the Unity engine: the host's side (scenes, resources, prefabs, input, frames), for the example and tests.
+// Stand-in for the Unity engine: the host's side (scenes, resources, prefabs, input, frames, prefs), for the example and tests.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
 using System.Threading;
 
 namespace UnityEngine
@@ -49,6 +51,20 @@ namespace UnityEngine
         {
             Install();
             return World.Find(path, true);
+        }
+
+        // PlayerPrefs from the file that SavePrefs wrote (none while it is missing), and back to it.
+        public static void LoadPrefs(string file)
+        {
+            if (!File.Exists(file)) return;
+            foreach (var p in JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(file)))
+                PlayerPrefs.values[p.Key] = p.Value.ValueKind == JsonValueKind.Number ? p.Value.GetSingle() : p.Value.GetString();
+        }
+
+        public static void SavePrefs(string file)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, JsonSerializer.Serialize(PlayerPrefs.values));
         }
 
         // A new world: every object destroyed (without messages), no scenes or registrations, time, input and prefs cleared.

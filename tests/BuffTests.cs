@@ -75,13 +75,14 @@ public class BuffTests : GameTest
         Assert.True(Hero.isControlLocked);
     }
 
-    // Icons take the first free slot of icon1..icon9 and clear when their debuff ends (10 s).
+    // Icons take the first free slot of icon1..icon9 and clear when their debuff ends (10 s); a
+    // debuff applied again while it runs keeps its one icon.
     [Fact]
     public void B3_DebuffIconsTakeTheFirstFreeSlotAndClearOnExpiry()
     {
         Play("enter HeroKnight PoisonZone");
         Wait(5);
-        Play("enter HeroKnight BurnZone");
+        Play("enter HeroKnight BurnZone", "enter HeroKnight BurnZone");
         Assert.Same(Icons.Poison, Icon(1).sprite.texture);
         Assert.Same(Icons.Burn, Icon(2).sprite.texture);
         Assert.Equal(1, Icon(2).color.a);

@@ -20,25 +20,34 @@ public class ItemTests : GameTest
         Assert.Equal(48, Object.FindObjectsOfType<FieldItems>().Length);
     }
 
+    // The same in the Player scene that R loads again after a death.
     [Fact]
     public void I2_QuickSlotTakesConsumablesShowsCountAndDropsGoneItems()
     {
-        Give(5, 1, 1);
-        Play("drag Inventory/Slot1 QuickSlot1");
-        Assert.Null(QuickSlotManager.Instance.GetItem(0));
-        Assert.False(Find("QuickSlot1/Icon").activeSelf);
+        foreach (bool retry in new[] { false, true })
+        {
+            if (retry)
+            {
+                Get<Player3hp>("HeroKnight").ApplyDamage(500);
+                Play("R", "wait 0.1");
+            }
+            Give(5, 1, 1);
+            Play("drag Inventory/Slot1 QuickSlot1");
+            Assert.Null(QuickSlotManager.Instance.GetItem(0));
+            Assert.False(Find("QuickSlot1/Icon").activeSelf);
 
-        Play("drag Inventory/Slot2 QuickSlot1");
-        Assert.Equal(1, QuickSlotManager.Instance.GetItem(0).id);
-        Assert.True(Find("QuickSlot1/Icon").activeSelf);
-        Assert.Equal("2", Text("QuickSlot1/Count"));
+            Play("drag Inventory/Slot2 QuickSlot1");
+            Assert.Equal(1, QuickSlotManager.Instance.GetItem(0).id);
+            Assert.True(Find("QuickSlot1/Icon").activeSelf);
+            Assert.Equal("2", Text("QuickSlot1/Count"));
 
-        Play("Alpha1");
-        Assert.Equal("", Text("QuickSlot1/Count"));
-        Play("Alpha1");
-        Assert.Equal(0, Count(1));
-        Assert.Null(QuickSlotManager.Instance.GetItem(0));
-        Assert.False(Find("QuickSlot1/Icon").activeSelf);
+            Play("Alpha1");
+            Assert.Equal("", Text("QuickSlot1/Count"));
+            Play("Alpha1");
+            Assert.Equal(0, Count(1));
+            Assert.Null(QuickSlotManager.Instance.GetItem(0));
+            Assert.False(Find("QuickSlot1/Icon").activeSelf);
+        }
     }
 
     [Fact]

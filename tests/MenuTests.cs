@@ -50,11 +50,13 @@ public class MenuTests : GameTest
         PlayerPrefs.SetFloat("BGMVolume", 0.4f);
         Runner.Start();
         AudioSource music = Get<AudioSource>("AudioManager");
-        Assert.Equal(0.4f, music.volume);
-        Assert.True(music.isPlaying);
+        Assert.Equal((0.4f, true, "Pixel 7"), (music.volume, music.isPlaying, music.clip.name));
         SceneManager.LoadScene("Scene-2", LoadSceneMode.Additive);
         Play("wait 0.1");
         Assert.Equal("Pixel 14", music.clip.name);
+        Get<Player3hp>("HeroKnight").ApplyDamage(500);
+        Play("R", "wait 0.1"); // Scene-3, then the Player scene beside it: Scene-3's clip stays
+        Assert.Equal("Pixel 9", music.clip.name);
         Play("click SceneButton"); // a single load: the music lives on, on its default clip
         Assert.True(music);
         Assert.Same(music, Get<AudioSource>("AudioManager"));
@@ -78,9 +80,15 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void U6_PlayerCameraIsEnabled()
+    public void U6_PlayerCameraIsEnabledUnlessTheTitleScreenIsLoaded()
     {
         Assert.True(Get<Camera>("Main Camera").enabled);
+        UnityHost.Reset();
+        Scenes.Register();
+        SceneManager.LoadScene("title-screen");
+        SceneManager.LoadScene("Player", LoadSceneMode.Additive);
+        Play("wait 0.05");
+        Assert.False(Get<Camera>("Main Camera").enabled);
     }
 
     [Fact]

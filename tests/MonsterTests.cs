@@ -17,7 +17,8 @@ public class MonsterTests : GameTest
     static bool Set(Animator a, string[] names) => names.Count(n => a.GetBool(n) | UnityHost.Triggered(a, n)) > 0;
 
     // Inside the detect range the monster walks to the player; inside its attack range it attacks
-    // (bools or triggers), and the plain ones not again before their cooldown.
+    // (bools or triggers), and not again before its cooldown: an awaited attack (1 s of wall clock,
+    // cooldown 0 here) starts no other while it runs.
     [Theory]
     [InlineData("Slime", 0, "Attack")]
     [InlineData("EliteSlime", 0, "Attack")]
@@ -42,7 +43,13 @@ public class MonsterTests : GameTest
         Near(name, -1);
         Play("wait 0.02");
         Assert.True(Set(anim, attacks));
-        if (cooldown == 0) return;
+        if (cooldown == 0)
+        {
+            foreach (string a in attacks) anim.SetBool(a, false);
+            Wait(0.5f);
+            Assert.False(Set(anim, attacks));
+            return;
+        }
         Wait(cooldown - 0.2f);
         Assert.False(Set(anim, attacks));
         Wait(0.3f);
@@ -64,6 +71,7 @@ public class MonsterTests : GameTest
         while (!quake.activeSelf && ++n < 300) Play("wait 0.02");
         Assert.True(quake.activeSelf);
         Assert.True(n > 60);
+        Assert.False(Get<Animator>("EliteSlime").GetBool("Attack")); // none within the awaited jump
         Wait(0.6f);
         Assert.False(quake.activeSelf);
     }
@@ -155,14 +163,15 @@ public class MonsterTests : GameTest
         Assert.True(wolf.position.x < x - 0.2f);
     }
 
-    // A kill counts for the quest and pays runes; after Death the monster goes, drops its table's
-    // item and comes back at its spawn with full health after 10 s; the boss stays gone.
+    // A kill counts for the quest and pays runes; while Death plays the monster neither moves nor
+    // attacks (the player beside it); then it goes, drops its table's item and comes back at its
+    // spawn with full health after 10 s; the boss stays gone.
     [Fact]
     public void M5_MonsterDeathPaysDropsAndRespawns()
     {
         QuestData quest = QuestManager.Instance.RequestQuest(1);
         QuestManager.Instance.AcceptQuestData(quest);
-        GameObject slime = Find("Slime");
+        GameObject slime = Near("Slime", -1).gameObject;
         Vector3 spawn = slime.transform.position;
         int jellies = Object.FindObjectsOfType<FieldItems>().Count(f => f.item.id == 100);
         Stats.attackPower = 100;
@@ -170,8 +179,12 @@ public class MonsterTests : GameTest
         Assert.Equal(1, quest.killTargets[0].currentKill);
         Assert.Equal("4", Stats.rune);
         Assert.True(UnityHost.Triggered(slime.GetComponent<Animator>(), "Death"));
+        float x = slime.transform.position.x;
+        Wait(0.9f);
         Assert.True(slime.activeSelf);
-        Wait(1.5f);
+        Assert.Equal(x, slime.transform.position.x);
+        Assert.False(slime.GetComponent<Animator>().GetBool("Attack"));
+        Wait(0.6f);
         Assert.False(slime.activeSelf || Find("Boss").activeSelf);
         Assert.Equal(jellies + 1, Object.FindObjectsOfType<FieldItems>().Count(f => f.item.id == 100));
         Assert.NotEqual(spawn, slime.transform.position);

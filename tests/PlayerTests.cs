@@ -164,8 +164,10 @@ public class PlayerTests : GameTest
     {
         Image bar = Get<Image>("Canvas/bghp_bar(Clone)/hp_bar");
         Assert.Equal(1f, bar.fillAmount);
-        Play("T", "F");
-        Assert.Equal(70f / 120f, bar.fillAmount, 3);
+        Get<Player3hp>("HeroKnight").ApplyDamage(60);
+        Assert.Equal(0.4f, bar.fillAmount, 3);
+        Play("T"); // 60 / 120
+        Assert.Equal(0.5f, bar.fillAmount, 3);
     }
 
     [Fact]
