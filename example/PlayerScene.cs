@@ -219,7 +219,7 @@ static class PlayerScene
         go.SetActive(true);
     }
 
-    // Pause, options and exit panels; optionUI and ExitGame update before pauseUI.
+    // Pause, options and exit panels; pauseUI updates before optionUI and ExitGame.
     static void Menus(Transform canvas)
     {
         GameObject pause = Img("PauseMenu", canvas).gameObject;
@@ -227,6 +227,10 @@ static class PlayerScene
         GameObject exit = Img("ExitPanel", canvas).gameObject;
         GameObject go = Obj("UIManager", canvas);
         UIManager manager = go.AddComponent<UIManager>();
+        pauseUI pauseUi = go.AddComponent<pauseUI>();
+        pauseUi.pauseMenuUI = pause;
+        pauseUi.exitCheckUI = exit;
+        pauseUi.uiManager = manager;
         optionUI option = go.AddComponent<optionUI>();
         option.OptionUI = options;
         option.pauseMenuUI = pause;
@@ -235,10 +239,6 @@ static class PlayerScene
         exitGame.ExitCheckUI = exit;
         exitGame.pauseMenuUI = pause;
         exitGame.uiManager = manager;
-        pauseUI pauseUi = go.AddComponent<pauseUI>();
-        pauseUi.pauseMenuUI = pause;
-        pauseUi.exitCheckUI = exit;
-        pauseUi.uiManager = manager;
 
         Btn("Resume", pause.transform, pauseUi.Resume);
         Btn("Options", pause.transform, option.QuitCheck);

@@ -221,6 +221,14 @@ public class BossHpBar : MonoBehaviour
         {
             Destroy(hpBar.gameObject);
         }
+        if (bossNameText != null)
+        {
+            Destroy(bossNameText.gameObject);
+        }
+        if (bossImage != null)
+        {
+            Destroy(bossImage.gameObject);
+        }
     }
     void SetBossUIVisible(bool visible)
     {

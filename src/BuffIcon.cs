@@ -54,10 +54,9 @@ public class BuffIcon : MonoBehaviour
 
     public void DisplayIcon(string name, float Interval)
     {
-        int Where = 0;
+        int Where = -1;
 
-        // This picks the first slot with no sprite, and when all nine are full, Where stays 0 and
-        // slot 0 is overwritten.
+        // This picks the first slot with no sprite; when all nine are full, no icon is shown.
         for (int i = 0; i < icons.Length; i++)
         {
             if (icons[i].sprite == null)
@@ -66,6 +65,7 @@ public class BuffIcon : MonoBehaviour
                 break;
             }
         }   
+        if (Where == -1) return;
         // Only these four names draw an icon, and any other name, such as "heal", leaves the slot
         // empty.
         if (name == "miniPoison")
@@ -113,6 +113,7 @@ public class BuffIcon : MonoBehaviour
             if (Where == -1)
             {
                 Debug.Log("오류가 왔어요 달달한 오류가 왔어요");
+                return;
             }
             icons[Where].sprite = null;
             icons[Where].color = new Color(1f, 1f, 1f, 0f);

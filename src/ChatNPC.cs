@@ -166,8 +166,8 @@ public class ChatNPC : MonoBehaviour
             {
                 for (int i = 0; i < reward.count; i++)
                 {
-                    // Each unit is a separate copy, so count 3 adds three item objects; only base
-                    // fields are copied here, unlike GiveItem in ChatUI.
+                    // Each unit is a separate copy, so count 3 adds three item objects, with the
+                    // equipment fields as QuestUI copies them.
                     var rewardItem = new Item
                     {
                         id = rewardTemplate.id,
@@ -176,6 +176,15 @@ public class ChatNPC : MonoBehaviour
                         itemImage = rewardTemplate.itemImage,
                         description = rewardTemplate.description,
                         price = rewardTemplate.price,
+                        equipType = rewardTemplate.equipType,
+                        bonusMaxHp = rewardTemplate.bonusMaxHp,
+                        bonusAttack = rewardTemplate.bonusAttack,
+                        bonusDefense = rewardTemplate.bonusDefense,
+                        bonusHpPercent = rewardTemplate.bonusHpPercent,
+                        bonusAtkPercent = rewardTemplate.bonusAtkPercent,
+                        bonusDefPercent = rewardTemplate.bonusDefPercent,
+                        bonusCritRate = rewardTemplate.bonusCritRate,
+                        bonusCritDmg = rewardTemplate.bonusCritDmg,
                         originData = rewardTemplate
                     };
                     Inventory.instance.AddItem(rewardItem);

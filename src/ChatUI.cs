@@ -40,8 +40,9 @@ public class ChatUI : MonoBehaviour
 
     void Update()
     {
-        // Space only advances nodes without choices; nodes with choices wait for a button.
-        if (chatPanel.activeSelf && currentNode != null && currentNode.choices.Count == 0 && Input.GetKeyDown(KeyCode.Space))
+        // Space only advances nodes without choices and without a shown quest prompt; those wait
+        // for a button.
+        if (chatPanel.activeSelf && currentNode != null && currentNode.choices.Count == 0 && !questPromptPanel.activeSelf && Input.GetKeyDown(KeyCode.Space))
         {
             // A next id of -1 ends the conversation.
             if (currentNode.directNextNodeId != -1) { DisplayNode(currentNode.directNextNodeId); }
@@ -138,7 +139,7 @@ public class ChatUI : MonoBehaviour
                             var itemToAdd = new Item
                             {
                                 id = itemTemplateToGive.id, itemType = itemTemplateToGive.itemType, itemName = itemTemplateToGive.itemName,
-                                itemImage = itemTemplateToGive.itemImage, description = itemTemplateToGive.description, price = itemTemplateToGive.price,
+                                equipType = itemTemplateToGive.equipType, itemImage = itemTemplateToGive.itemImage, description = itemTemplateToGive.description, price = itemTemplateToGive.price,
                                 bonusMaxHp = itemTemplateToGive.bonusMaxHp, bonusAttack = itemTemplateToGive.bonusAttack, bonusDefense = itemTemplateToGive.bonusDefense,
                                 bonusHpPercent = itemTemplateToGive.bonusHpPercent, bonusAtkPercent = itemTemplateToGive.bonusAtkPercent,
                                 bonusDefPercent = itemTemplateToGive.bonusDefPercent, bonusCritRate = itemTemplateToGive.bonusCritRate,

@@ -290,8 +290,14 @@ public class HeroKnight : MonoBehaviour
 
         // 다른 명령을 할 수 없는 상태들(스킬 사용시) - Q
         if(Input.GetKeyDown(KeyCode.Q) && isUltimateReady == true) {
+            if(ChatPanel.activeSelf == true) {
+                return;
+            }
+
             if(skillEffectManager != null) {
                 isUltimateReady = false;
+                moveDelay = true;
+                canMove = false;
                 StartCoroutine(PlaySlashEffectSequence());
                 StartCoroutine(ResetCanMove(1f));
                 StartCoroutine(UltimateCooldownRoutine());

@@ -92,25 +92,30 @@ public class LevelUpUI : MonoBehaviour
         var target = System.Numerics.BigInteger.Zero;
         var growthFactor = System.Numerics.BigInteger.Zero;
 
-        // The current-level sum switches to slow growth at 75, but the target sum does so at 80
-        // from a value seeded at level 74, so the two differ at high levels; Max keeps the result
-        // from going negative.
+        // Both sums use the same per-level cost: fast growth below 80, then slow growth from a
+        // value seeded at level 74; Max keeps the result from going negative.
         for (int lv = 1; lv < statData.level; lv++)
         {
-            if (lv < 75)
+            if (lv < 80)
             {
                 // Cost grows 20% per level and 50% on every tenth, with integer division
                 // truncating, e.g. 5 becomes 6, then 7.
                 baseRune = (lv % 10 == 0)
                     ? baseRune * 15 / 10
                     : baseRune * 12 / 10;
+
+                if (lv == 74)
+                {
+                    growthFactor = baseRune * 15 / 10;
+                }
             }
             else
             {
                 // Past the threshold growth drops to 0.1% per level; below 1000 the integer
                 // increment is zero, so the cost stops growing.
-                var inc = baseRune / 1000;
-                baseRune += inc;
+                var inc = growthFactor / 1000;
+                growthFactor += inc;
+                baseRune = growthFactor;
             }
 
             current += baseRune;

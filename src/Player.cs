@@ -49,12 +49,11 @@ public class Player : MonoBehaviour
             anim.SetInteger("StandAndMove", -1);
             canMove = false;
             StartCoroutine(Nomal_AttackDelay(0.425f));
-
-            // This check is inside the attack branch, so Escape only quits on a frame that also
-            // starts an attack.
-            if (Input.GetKeyDown(KeyCode.Escape))
-                Application.Quit();
         }
+
+        // Escape quits on any frame, attacking or not.
+        if (Input.GetKeyDown(KeyCode.Escape))
+            Application.Quit();
     }
 
     IEnumerator Nomal_AttackDelay(float delayTime)

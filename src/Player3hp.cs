@@ -143,12 +143,12 @@ public class Player3hp : MonoBehaviour
             HeroKnight playerScript = GameObject.FindWithTag("Player")?.GetComponent<HeroKnight>();
             if (playerScript != null && playerScript.statData != null)
             {
-                int currentLea = 0;
+                System.Numerics.BigInteger currentLea = 0;
                 // Rune is stored as a string; if it does not parse, no reward is added.
-                if (int.TryParse(playerScript.statData.rune, out currentLea))
+                if (System.Numerics.BigInteger.TryParse(playerScript.statData.rune, out currentLea))
                 {
-                    // Plain int addition, so very large totals can overflow.
-                    int gained = currentLea + leaReward;
+                    // BigInteger addition, so large totals do not overflow.
+                    System.Numerics.BigInteger gained = currentLea + leaReward;
                     playerScript.statData.rune = gained.ToString();
                     Debug.Log($"[Rune] 몬스터 처치 → 룬 +{leaReward} 지급 (현재 보유: {playerScript.statData.rune})");
                 }

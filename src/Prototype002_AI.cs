@@ -157,11 +157,13 @@ public class Prototype002_AI : MonsterBase, IEnemy
 
         // The 350 ms gap is a warning window before the tentacle appears.
         await Task.Delay(350);
+        if (this == null) return; // destroyed during the wait
 
         tentacle.SetActive(true);
         tentacleAnimator.Play("Tsummon");
         // Yields once so the Play call takes effect before the state is read.
         await Task.Yield();
+        if (this == null) return;
 
         float animDuration = 1.0f;
         foreach (var clip in tentacleAnimator.runtimeAnimatorController.animationClips)
@@ -180,6 +182,7 @@ public class Prototype002_AI : MonsterBase, IEnemy
         // Converts clip length to real time, e.g. 2 s at speed 2 → 1 s → 1000 ms.
         float realtimeDuration = animDuration / speed;
         await WaitForSeconds((int)(realtimeDuration * 1000f));
+        if (this == null) return;
 
         tentacle.SetActive(false);
     }

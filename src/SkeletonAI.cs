@@ -54,6 +54,7 @@ public class SkeletonAI : MonsterBase, IEnemy
             jump();
         }
         await WaitForSeconds((int)NormalAttackDelay * 1000); 
+        if (this == null) return; // destroyed during the wait
         animator.SetBool("Attack", false);
         isAttack = false;
     }

@@ -224,8 +224,9 @@ public class StatData
         float deltaHp = maxHealth - oldMaxHp;
         float deltaMp = maxMp - oldMaxMp;
 
-        // Current health and MP rise by the same amount as their base maximums.
-        health = Mathf.Clamp(health + deltaHp, 0, maxHealth);
+        // Current health and MP rise by the same amount as their base maximums; health is clamped
+        // to the equipment-inclusive maximum, as ModifyHp does.
+        health = Mathf.Clamp(health + deltaHp, 0, TotalMaxHp);
         mp = Mathf.Clamp(mp + deltaMp, 0, maxMp);
 
         Debug.Log($"[StatData] 레벨업! Lv.{level} → 체력 +{deltaHp}, 마나 +{deltaMp} → {health}/{maxHealth}, 공격력: {TotalAttack}, 방어력: {TotalDefense}");

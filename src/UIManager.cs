@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Remembers the top UI panel and grants the Escape press once a frame, so one press closes only
-/// the top panel (options and exit update before pauseUI).
+/// the top panel, whichever of options, exit and pauseUI updates first.
 /// </summary>
 public class UIManager : MonoBehaviour
 {

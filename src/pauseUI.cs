@@ -11,7 +11,7 @@ public class pauseUI : MonoBehaviour
     {
         // ESC is ignored while another panel such as options is on top; the pause menu toggles
         // only when it is itself top UI.
-        if (Input.GetKeyDown(KeyCode.Escape) && uiManager.ConsumeEsc())
+        if (Input.GetKeyDown(KeyCode.Escape) && (!pauseMenuUI.activeSelf || uiManager.IsTopUI(pauseMenuUI)) && uiManager.ConsumeEsc())
         {
             if (!pauseMenuUI.activeSelf) // pauseMenuUI가 비활성화 상태
             {

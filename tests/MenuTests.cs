@@ -7,6 +7,17 @@ public class MenuTests : GameTest
 {
     static bool Shown(string path) => Find(path).activeSelf;
 
+    // What the game logs while these lines play.
+    static string Logged(params string[] lines)
+    {
+        TextWriter console = System.Console.Out;
+        var log = new StringWriter();
+        System.Console.SetOut(log);
+        try { Play(lines); }
+        finally { System.Console.SetOut(console); }
+        return log.ToString();
+    }
+
     [Fact]
     public void U1_EscapePausesAndClosesTheTopPanelFirst()
     {
@@ -25,12 +36,8 @@ public class MenuTests : GameTest
         Assert.False(Shown("Canvas/PauseMenu"));
         Assert.Equal(1f, Time.timeScale);
 
-        TextWriter console = System.Console.Out;
-        var log = new StringWriter();
-        System.Console.SetOut(log);
-        try { Play("Escape", "click Canvas/PauseMenu/Exit", "click Canvas/ExitPanel/Quit"); }
-        finally { System.Console.SetOut(console); }
-        Assert.Contains("Application.Quit", log.ToString());
+        Play("Escape", "click Canvas/PauseMenu/Exit");
+        Assert.Contains("Application.Quit", Logged("click Canvas/ExitPanel/Quit"));
     }
 
     [Fact]
@@ -120,6 +127,7 @@ public class MenuTests : GameTest
         Assert.True(player.position.x > x + 0.3f);
         Assert.False(player.GetComponent<SpriteRenderer>().flipX);
         Assert.True(player.GetComponent<Animator>().GetBool("Run"));
+        Assert.Contains("Application.Quit", Logged("Escape"));   // no attack this frame
     }
 
     [Fact]

@@ -253,12 +253,14 @@ public class MonsterTests : GameTest
     [InlineData(200, 24537868)]
     [InlineData(400, 291595424)]
     [InlineData(500, 500000000)]
-    public void RuneRewardFollowsTheMonstersLevelTier(int level, int reward)
+    [InlineData(500, 500000000, "2000000000")]   // past int
+    public void RuneRewardFollowsTheMonstersLevelTier(int level, int reward, string rune = "0")
     {
         Get<SlimeAI>("Slime").statData.level = level;
+        Stats.rune = rune;
         Stats.attackPower = 1000;
         Play("enter HeroKnight/Player_attackHitbox Slime");
-        Assert.Equal(reward.ToString(), Stats.rune);
+        Assert.Equal((long.Parse(rune) + reward).ToString(), Stats.rune);
     }
 
     // A range is centered at the monster plus its offset: a circle holds what lies within its

@@ -121,7 +121,9 @@ public class PlayerTests : GameTest
     [Fact]
     public void P6_UltimateSlashDamagesKnocksBackAndStuns()
     {
-        Play("Q");
+        Play("enter ChatNPC HeroKnight", "Mouse0", "E", "Q");   // no ultimate while chatting
+        Assert.False(UnityHost.Triggered(Anim, "SpecialSlash"));
+        Play("Space", "click Decline", "Space", "wait 0.3", "Q");
         Assert.True(UnityHost.Triggered(Anim, "SpecialSlash"));
         Play("wait 0.35");
         Assert.True(Find("HeroKnight/Slash").activeSelf);
@@ -208,6 +210,9 @@ public class PlayerTests : GameTest
         Assert.Equal((150f, 10f), (s.maxHealth, s.health));
         s.IncreaseStat("level", 2.9f);
         Assert.Equal((5, 190f, 13f), (s.level, s.maxHealth, s.attackPower));
+        s.ModifyHp(1000);
+        s.LevelUp();
+        Assert.Equal(230f, s.health); // 210 + 20 of equipment
     }
 
     [Fact]

@@ -77,6 +77,10 @@ public class ProgressionTests : GameTest
         Play("E", "click Plus");
         Assert.Equal("1377만 6387", Text("RequiredRune"));
         Play("click LevelUpUI/Cancel");
+        Stats.level = 76;
+        Play("E", "click Plus");
+        Assert.Equal("1653만 1664", Text("RequiredRune"));   // x1.2 again
+        Play("click LevelUpUI/Cancel");
         foreach (var (rune, shown) in new[] { ("0", "0"), ("100000000", "1억"), ("123456789", "1억 2345만 6789"), ("1000000000005", "1조 5") })
         {
             Stats.rune = rune;

@@ -41,7 +41,7 @@ public class QuestTests : GameTest
     {
         Play("enter ChatNPC HeroKnight", "E");
         Assert.Equal("Slimes are eating our fields, traveler.", Said);
-        Play("Space");
+        Play("Space", "Space");   // the offer waits for accept or decline
         Assert.True(Find("QuestPrompt").activeSelf);
         Play("click Decline");
         Assert.Equal("Come back if you change your mind.", Said);
@@ -76,6 +76,7 @@ public class QuestTests : GameTest
         Assert.DoesNotContain(Quest(1), Quests.activeQuests);
         Assert.Equal(0, Count(100));
         Assert.Equal(1, Count(5));
+        Assert.Equal(5f, Inventory.instance.items.Find(i => i.item.id == 5).item.bonusAttack);   // the sword's own bonus
         Assert.Equal(int.Parse(runes) + 300, int.Parse(Stats.rune));
         Assert.Equal("The fields are safe again. Anything else?", Said);
     }
