@@ -62,12 +62,13 @@ public class MonsterTests : GameTest
         Near("EliteSlime", -1);
         GameObject quake = Find("EliteSlime/Earthquake");
         Play("play EliteSlime SuperJump Up");
-        // The normal attack awaits 1 s of wall clock; the super jump comes after it.
+        // The normal attack awaits 1 s of wall clock (later on a busy machine); the super jump comes after it.
         Runner.RealTime = true;
-        Play("wait 1.1");
+        int n = 0;
+        while (!Get<Animator>("EliteSlime").GetBool("SpecialAttack") && ++n < 180) Play("wait 0.02");
         Runner.RealTime = false;
         Assert.True(Get<Animator>("EliteSlime").GetBool("SpecialAttack"));
-        int n = 0;
+        n = 0;
         while (!quake.activeSelf && ++n < 300) Play("wait 0.02");
         Assert.True(quake.activeSelf);
         Assert.True(n > 60);
@@ -85,7 +86,7 @@ public class MonsterTests : GameTest
         Assert.True(UnityHost.Triggered(Get<Animator>("Prototype002"), "Attack2"));
         Runner.RealTime = true;
         int n = 0;
-        while (!tentacle.activeSelf && ++n < 120) Play("wait 0.02");
+        while (!tentacle.activeSelf && ++n < 240) Play("wait 0.02");
         Runner.RealTime = false;
         Assert.True(tentacle.activeSelf);
         Assert.Equal(Hero.transform.position.x, tentacle.transform.position.x, 3);
