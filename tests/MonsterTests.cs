@@ -61,18 +61,19 @@ public class MonsterTests : GameTest
     {
         Near("EliteSlime", -1);
         GameObject quake = Find("EliteSlime/Earthquake");
+        Animator slime = Get<Animator>("EliteSlime");
         Play("play EliteSlime SuperJump Up");
         // The normal attack awaits 1 s of wall clock (later on a busy machine); the super jump comes after it.
         Runner.RealTime = true;
         int n = 0;
-        while (!Get<Animator>("EliteSlime").GetBool("SpecialAttack") && ++n < 180) Play("wait 0.02");
+        while (!slime.GetBool("SpecialAttack") && ++n < 180) Play("wait 0.02");
         Runner.RealTime = false;
-        Assert.True(Get<Animator>("EliteSlime").GetBool("SpecialAttack"));
+        Assert.True(slime.GetBool("SpecialAttack"));
         n = 0;
         while (!quake.activeSelf && ++n < 300) Play("wait 0.02");
         Assert.True(quake.activeSelf);
         Assert.True(n > 60);
-        Assert.False(Get<Animator>("EliteSlime").GetBool("Attack")); // none within the awaited jump
+        Assert.False(slime.GetBool("Attack")); // none within the awaited jump
         Wait(0.6f);
         Assert.False(quake.activeSelf);
     }
