@@ -156,7 +156,7 @@ public class ChatNPC : MonoBehaviour
             // Runes are kept as a decimal string and added with BigInteger so large totals do not
             // overflow, e.g. "900" plus 250 gives "1150". Parse throws if the string is not a
             // number.
-            stat.rune = (BigInteger.Parse(stat.rune) + (BigInteger)quest.runeReward).ToString();
+            stat.rune = (BigInteger.Parse(stat.rune) + quest.runeReward).ToString();
         }
         foreach (var reward in quest.rewardItems)
         {

@@ -18,8 +18,6 @@ public class debufftest2 : MonoBehaviour //ce 출혈
         // 충돌한 객체가 플레이어인지 확인
         if (other.CompareTag("Player"))
         {
-            var playerHP = other.GetComponent<Player3hp>();
-            var playerStat = other.GetComponent<HeroKnight>()?.statData;
             var buffManager = other.GetComponent<BuffManager>();
 
             // 디버프 적용

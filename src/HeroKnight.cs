@@ -530,7 +530,7 @@ public class HeroKnight : MonoBehaviour
 
         if (m_slideDust != null)
         {
-            GameObject dust = Instantiate(m_slideDust, spawnPosition, gameObject.transform.localRotation) as GameObject;
+            GameObject dust = Instantiate(m_slideDust, spawnPosition, gameObject.transform.localRotation);
             dust.transform.localScale = new Vector3(m_facingDirection, 1, 1);
         }
     }
@@ -573,11 +573,8 @@ public class HeroKnight : MonoBehaviour
         // Back to the right-facing offset: facing left, the hero's localScale.x mirrors it
         // -------------------------------------------------------
 
-        // 기본 위치 복사
-        Vector3 newPos = defaultPos;
-
-        // 계산된 위치를 실제 히트박스 로컬 위치에 적용
-        targetHitbox.transform.localPosition = newPos;
+        // 기본 위치를 실제 히트박스 로컬 위치에 적용
+        targetHitbox.transform.localPosition = defaultPos;
     }
 
     /// <summary>

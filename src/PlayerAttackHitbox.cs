@@ -92,7 +92,6 @@ public class PlayerAttackHitbox : MonoBehaviour
                 }
             }
 
-            float attackPower = myStatData.TotalAttack;
             Debug.Log($"[PlayerAttackHitbox] 적 명중!");
         }
         else

@@ -86,7 +86,6 @@ public class PlayerUltSkill : MonoBehaviour
                 }
             }
 
-            float attackPower = myStatData.TotalAttack;
             Debug.Log($"[PlayerAttackHitbox] 적 명중!");
         }
         else

@@ -62,7 +62,6 @@ public class WindMillAttack : MonoBehaviour
         Debug.Log(enemyInterface);
         StatData otherStat = enemyInterface.GetStatData();
         Player3hp otherHP = enemyInterface.GetHpComponent();
-        BuffManager buffManager = other.GetComponent<BuffManager>();
 
         if (otherHP == null || otherStat == null || myStat == null)
         {
