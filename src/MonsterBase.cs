@@ -40,7 +40,7 @@ public abstract partial class MonsterBase : MonoBehaviour
     protected MonsterArea.DetectionRange attackArea2;
     protected bool isAttacking;
     protected float distance;
-    protected float attackance;
+    protected float attackDistance;
     protected float JumpForceX;
     protected float JumpForceY;
     protected Vector3 initialPosition;
@@ -248,7 +248,7 @@ public abstract partial class MonsterBase : MonoBehaviour
 
         // Both values are recomputed every frame before MonsterAI, which reads them.
         distance = monsterArea.GetDistanceToPlayer("DetectArea", transform.position, player.position);
-        attackance = monsterArea.GetDistanceToPlayer("AttackArea", transform.position, player.position);
+        attackDistance = monsterArea.GetDistanceToPlayer("AttackArea", transform.position, player.position);
 
         // 공격 중이 아닐 때만 AI 패턴 실행
         if (!isAttacking)

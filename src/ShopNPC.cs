@@ -15,12 +15,12 @@ public class ShopNPC : MonoBehaviour
             // already open does nothing instead of reopening it.
             if (!ShopPanel.activeSelf)
             {
-                OpenLevelUpUI();
+                OpenShopUI();
             }
         }
     }
 
-    void OpenLevelUpUI()
+    void OpenShopUI()
     {
         // The item list is fixed here, so every visit opens the same stock.
         ShopUI.Instance.OpenShop(new int[] { 100, 1, 3, 5, 8, 66, 74, 75, 76, 77, 71, 70});
